@@ -378,7 +378,7 @@ public class ControlEngine : MonoBehaviour
                     LastCircleTargetPosition = SecondPosition;
                 else if (positionID == SpawnBlock.SBPosition.Third)
                     LastCircleTargetPosition = ThirdPosition;
-                else if (positionID == SpawnBlock.SBPosition.None)
+                else if (positionID == SpawnBlock.SBPosition.Destroy)
                 {
                     LastCircleTargetPosition = ZeroPosition;
                     Destroy(currentCircle.gameObject,2);

@@ -1,6 +1,3 @@
-using Assets.Scripts.GameControllers;
-using Boomlagoon.JSON;
-using SimpleJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -393,9 +390,9 @@ public class GameManager : MonoBehaviour
         GameoverText.text = ControlEngine.Instance.DoneCircleCount.ToString();
         GameoverText.transform.FindChild("ScoreText_text").GetComponent<Text>().text = GameoverText.text;
 
-        Scheme_Type scheme_type = ControlEngine.Instance.CurrentScheme.SchemeType;
+        ControlScheme scheme_type = ControlEngine.Instance.CurrentScheme.SchemeType;
 
-        if(scheme_type == Scheme_Type.Classic)
+        if(scheme_type == ControlScheme.Classic_scheme)
         {
             Classic_scheme current_scheme = (Classic_scheme)ControlEngine.Instance.CurrentScheme;
 
@@ -638,7 +635,7 @@ public class GameManager : MonoBehaviour
     {
         if (CurrentWindow == Windows.Game)
         {
-            if (ControlEngine.Instance.CurrentScheme.SchemeType == Scheme_Type.Classic)
+            if (ControlEngine.Instance.CurrentScheme.SchemeType == ControlScheme.Classic_scheme)
             {
                 Classic_scheme current_scheme = (Classic_scheme)ControlEngine.Instance.CurrentScheme;
                 current_scheme.StartTutorial(ControlEngine.Instance.DoneCircleCount, 5);

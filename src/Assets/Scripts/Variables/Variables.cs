@@ -128,17 +128,9 @@ public enum ColorType
 }
 public enum GameTutorialPhases
 {
-	Interaction1,
+	StartScreen,
 	Interaction2,
 	RedAreaWindow
-}
-public enum ControlState{
-	Transition,
-	GameOver,
-	Closed
-}
-public enum ControlScheme{
-	Classic_scheme
 }
 public enum SpawnObjectType{
 	SingleCircle,

@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts as a fresh launch: no scene, the game's statics cleared, its own save folder.
+public abstract class Fresh
+{
+    protected Fresh()
+    {
+        Host.Reset();
+        Host.PersistentDataPath = Directory.CreateTempSubdirectory("ctm-test").FullName;
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters)
+                    field.SetValue(null, null);
+    }
+}
