@@ -127,7 +127,8 @@ namespace UnityEngine
             return all;
         }
 
-        internal static IEnumerable<Transform> Walk()
+        // Every object of the scene, depth first.
+        public static IEnumerable<Transform> Walk()
         {
             List<Transform> all = new List<Transform>();
             foreach (Transform root in Roots.ToList())
