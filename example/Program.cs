@@ -89,13 +89,14 @@ public static class Program
     {
         string[] parts = target.Split('.');
         Type type = typeof(GameManager).Assembly.GetType(parts.Length == 2 ? parts[0] : "");
-        MonoBehaviour component = type == null ? null : Host.Walk().Select(t => (MonoBehaviour)t.GetComponentsInChildren<MonoBehaviour>(true).FirstOrDefault(type.IsInstanceOfType)).FirstOrDefault(c => c != null);
-        if (component == null)
+        MonoBehaviour component = type == null ? null : Host.Walk().Where(t => t.parent == null)
+            .SelectMany(t => t.GetComponentsInChildren<MonoBehaviour>(true)).FirstOrDefault(type.IsInstanceOfType);
+        MethodInfo method = component == null ? null : type.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance);
+        if (method == null)
         {
             Console.WriteLine("unknown command: " + target);
             return;
         }
-        MethodInfo method = type.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance);
         method.Invoke(component, argument.HasValue ? new object[] { argument.Value } : new object[0]);
     }
 
