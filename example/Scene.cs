@@ -86,9 +86,8 @@ public static class Scene
         Classic_scheme classic = level.AddComponent<Classic_scheme>();
         classic.Finger = FingerTree(level.transform).transform;
         classic.Tutorial_texts = Node("Tutorial_texts", level.transform).transform;
-        Label(classic.Tutorial_texts, "Wait_text", "Wait until the line is in the green arc");
+        Label(classic.Tutorial_texts, "Wait_text", "Wait until the line is in the green arc").gameObject.SetActive(false);
         Label(classic.Tutorial_texts, "Tap_text", "Tap now!").gameObject.SetActive(false);
-        classic.Tutorial_texts.GetChild(0).gameObject.SetActive(false);
 
         Node("TimeScaleEditor", null).AddComponent<TimeScaleEditor>();
         Node("TutorialGame", null).AddComponent<TutorialGame>();

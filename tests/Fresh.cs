@@ -22,7 +22,7 @@ public abstract class Fresh
         Host.PersistentDataPath = Save;
         foreach (Type type in typeof(GameManager).Assembly.GetTypes())
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters)
+                if (!field.IsLiteral && !field.IsInitOnly)
                     field.SetValue(null, null);
     }
 }

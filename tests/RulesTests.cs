@@ -25,7 +25,7 @@ public class RulesTests : Fresh
     }
 
     [Fact]
-    public void ScoresKeepTheSevenBestByDroppingTheLowest()
+    public void SevenScoresAreKeptByDroppingTheLowestBeforeTheNewOneIsAdded()
     {
         foreach (int score in new[] { 5, 3, 9, 1, 7, 2, 8, 6, 4 })
             SafeSave.SaveScore(score);

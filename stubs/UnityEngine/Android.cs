@@ -62,9 +62,13 @@ namespace UnityEngine
 
         string Describe()
         {
-            AndroidJavaObject intent;
-            return "{action=" + action + ", type=" + type + ", extras={" + string.Join(", ", extras.Select(e =>
-                e.Key + "=" + ((intent = e.Value as AndroidJavaObject) != null ? intent.Describe() : e.Value))) + "}}";
+            return "{action=" + action + ", type=" + type + ", extras={" + string.Join(", ", extras.Select(e => e.Key + "=" + Describe(e.Value))) + "}}";
+        }
+
+        static string Describe(object extra)
+        {
+            AndroidJavaObject intent = extra as AndroidJavaObject;
+            return intent == null ? extra.ToString() : intent.Describe();
         }
     }
 

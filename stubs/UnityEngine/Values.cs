@@ -1,6 +1,7 @@
 // Plain stand-in for Unity's value types and maths (Vector2, Vector3, Color, Color32, Mathf, Random) and the
 // input's enums and Touch: own code written from the game's calls, only the members that it calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -84,7 +85,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
         }
 
         public static float Distance(Vector3 a, Vector3 b)
