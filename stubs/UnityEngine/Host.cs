@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
 
         public static float FrameStep = 1f / 60f;
-        public static int Frame { get; private set; }
+        internal static int Frame { get; private set; }
         public static bool Playing { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         public static string PersistentDataPath = Path.GetTempPath();
         public static Vector3 MousePosition;
         public static Touch[] Touches = new Touch[0];
-        public static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
 
         // Clears the scene, the prefabs, time and input: a fresh launch.

@@ -72,10 +72,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -222,11 +218,11 @@ namespace UnityEngine
             Call("Awake");
         }
 
-        internal void Call(string method, params object[] args)
+        internal void Call(string method)
         {
             MethodInfo info = Find(method);
             if (info != null)
-                info.Invoke(this, args);
+                info.Invoke(this, null);
         }
 
         MethodInfo Find(string method)
@@ -321,11 +317,7 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return parentTransform; } }
 
         public int childCount { get { return children.Count; } }
 
