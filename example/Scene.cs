@@ -102,10 +102,9 @@ public static class Scene
         manager.AllObjects = new GameObject[] { menu, game };
         manager.FadeColors = new List<ColorVariations> { ColorVariations.Blue, ColorVariations.Green, ColorVariations.Yellow };
 
-        // Every window but the menu starts closed, off screen.
+        // The menu starts open; every other window closed, off screen.
         foreach (Animator window in Windows)
-            if (window.name != "Menu")
-                window.Play("Close");
+            window.Play(window.name == "Menu" ? "Open" : "Close");
     }
 
     static void BuildScoreboard(Transform windows)
