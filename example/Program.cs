@@ -88,7 +88,7 @@ public static class Program
     static void Click(string target, int? argument)
     {
         string[] parts = target.Split('.');
-        Type type = typeof(GameManager).Assembly.GetType(parts.Length == 2 ? parts[0] : "");
+        Type type = parts.Length == 2 ? typeof(GameManager).Assembly.GetType(parts[0]) : null;
         MonoBehaviour component = type == null ? null : Host.Walk().Where(t => t.parent == null)
             .SelectMany(t => t.GetComponentsInChildren<MonoBehaviour>(true)).FirstOrDefault(type.IsInstanceOfType);
         MethodInfo method = component == null ? null : type.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance);

@@ -80,8 +80,8 @@ public static class Scene
         engine.PassedCirclesText = passed;
         engine.PlayerMoneyText = money;
         engine.MoneyText = moneyIcon;
-        engine.DoneClip = new AudioClip();
-        engine.BonusClip = new AudioClip();
+        engine.DoneClip = new AudioClip { name = "Done" };
+        engine.BonusClip = new AudioClip { name = "Bonus" };
         GameObject level = Node("Classic_level", engineObject.transform);
         Classic_scheme classic = level.AddComponent<Classic_scheme>();
         classic.Finger = FingerTree(level.transform).transform;
@@ -92,9 +92,8 @@ public static class Scene
         Node("TimeScaleEditor", null).AddComponent<TimeScaleEditor>();
         Node("TutorialGame", null).AddComponent<TutorialGame>();
 
-        GameObject managerObject = Node("GameManager", null);
-        managerObject.AddComponent<AudioSource>();
-        GameManager manager = managerObject.AddComponent<GameManager>();
+        // The GameManager shares the ControlEngine's object and its one AudioSource, which the sound setting switches.
+        GameManager manager = engineObject.AddComponent<GameManager>();
         manager.GameoverText = score;
         manager.SoundOnOffButton = sound;
         manager.EnableWhenMenu = new GameObject[] { menu };

@@ -184,15 +184,21 @@ public class JobTests : Play
     {
         Launch();
         Do("GameManager.ToggleSound");
-        Assert.False(Manager.GetComponent<AudioSource>().enabled);
         Assert.True(GameObject.Find("Canvas/Windows/Settings Window/Sound button/Off") != null);
         Assert.Null(GameObject.Find("Canvas/Windows/Settings Window/Sound button/On"));
+        Do("GameManager.StartGame", "wait 1");
+        TapWhen(true);
+        Assert.Equal(1, Engine.DoneCircleCount);
+        Assert.DoesNotContain("sound:", Output.ToString());
 
         Launch();
         Assert.False(Manager.Sound);
         Assert.True(GameObject.Find("Canvas/Windows/Settings Window/Sound button/Off") != null);
         Do("GameManager.ToggleSound");
         Assert.True(SafeSave.LoadSettings().Sound);
+        Do("GameManager.StartGame", "wait 1");
+        TapWhen(true);
+        Assert.Contains("sound: Done", Output.ToString());
     }
 
     [Fact]

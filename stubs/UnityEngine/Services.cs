@@ -129,11 +129,13 @@ namespace UnityEngine
     {
     }
 
-    // No sound device here: a shot is not played.
+    // No sound device here: a shot prints the clip that would be heard; a disabled source plays nothing.
     public class AudioSource : Behaviour
     {
         public void PlayOneShot(AudioClip clip)
         {
+            if (enabled)
+                Console.WriteLine("sound: " + clip.name);
         }
     }
 
