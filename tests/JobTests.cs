@@ -246,7 +246,7 @@ public class JobTests : Play
 
         string output = Output.ToString();
         Assert.Contains("OpenURL: https://www.facebook.com/dialog/feed?app_id=", output);
-        Assert.Contains("description=I scored 1 points!", output);
+        Assert.Contains("description=I+scored+1+points!", output);
         Assert.Contains("OpenURL: http://twitter.com/intent/tweet?text=I+scored+1+point+in+Catch+The+Moment", output);
         Assert.Contains("startActivity: {action=android.intent.action.CHOOSER", output);
         Assert.Contains("{action=android.intent.action.SEND, type=text/plain, extras={android.intent.extra.TEXT=I scored 1 point", output);
@@ -315,5 +315,17 @@ public class JobTests : Play
         Assert.NotEqual(before, Manager.CurrentColor);
         Assert.Contains(Manager.CurrentColor, Manager.FadeColors);
         Assert.Equal(Manager.CurrentColorResource.BackgroundColor, (Color32)GameObject.Find("Canvas/Background").GetComponent<Image>().color);
+
+        // Back on the menu, one colour timer runs: a new colour every 12 seconds.
+        Do("GameManager.ReturnToMenu", "wait 2");
+        int changes = 0;
+        float end = Time.time + 24;
+        for (ColorResource target = Manager.TargetColorResource; Time.time < end; Host.Step())
+            if (Manager.TargetColorResource != target)
+            {
+                target = Manager.TargetColorResource;
+                changes++;
+            }
+        Assert.Equal(2, changes);
     }
 }

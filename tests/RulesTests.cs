@@ -25,9 +25,9 @@ public class RulesTests : Fresh
     }
 
     [Fact]
-    public void SevenScoresAreKeptByDroppingTheLowestBeforeTheNewOneIsAdded()
+    public void SevenScoresAreKeptByDroppingTheLowestWithTheNewOne()
     {
-        foreach (int score in new[] { 5, 3, 9, 1, 7, 2, 8, 6, 4 })
+        foreach (int score in new[] { 5, 3, 9, 1, 7, 2, 8, 6, 4, 0 })
             SafeSave.SaveScore(score);
 
         List<int> kept = SafeSave.LoadScore().Select(s => s.score).OrderBy(s => s).ToList();
@@ -52,6 +52,12 @@ public class RulesTests : Fresh
         InventorySavedItems items = SafeSave.LoadInventoryItems();
         Assert.Equal(new[] { 0, 3, 5 }, items.BoughtItemIDs);
         Assert.Equal(new[] { 0, 5 }, items.SelectedItemIDs);
+
+        // A file of an older version, without the first play and the play time.
+        File.WriteAllLines(Path.Combine(Application.persistentDataPath, "sgs.bin"), new[] { "42", "False", "Never", "Done" });
+        settings = SafeSave.LoadSettings();
+        Assert.Equal(new object[] { 42, false, RateState.Never, RateState.Done, true, 0 },
+            new object[] { settings.MoneyCount, settings.Sound, settings.GPlayRateState, settings.FacebookLikeState, settings.FirstPlay, settings.PlayTime });
 
         foreach (string file in new[] { "sgs.bin", "sp.bin", "svs.bin" })
             File.WriteAllText(Path.Combine(Application.persistentDataPath, file), "damaged");

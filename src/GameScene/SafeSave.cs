@@ -19,6 +19,7 @@ public class SafeSave : MonoBehaviour
             arr = LoadScore();
             ScoreCount = arr.Count;
         }
+        arr.Add(new SavedScore(DateTime.Now, score));
         if (ScoreCount >= MaxScoreCount)
         {
             int diff = ScoreCount - MaxScoreCount;
@@ -33,7 +34,6 @@ public class SafeSave : MonoBehaviour
                 arr.RemoveAt(0);
             }
         }
-        arr.Add(new SavedScore(DateTime.Now, score));
         using (StreamWriter outputFile = new StreamWriter(file, false, Encoding.UTF8))
         {
             for (int i = 0; i < arr.Count; i++)//каудейший формат на всякий случай, хотя на данный момент можно установить локализацию
@@ -198,8 +198,11 @@ public class SafeSave : MonoBehaviour
                 {
                     stateGrate = (RateState)Enum.Parse(typeof(RateState), items[2]);
                     stateFacebookLike = (RateState)Enum.Parse(typeof(RateState), items[3]);
-                    firstPlay = Boolean.Parse(items[4]);
-                    playTime = int.Parse(items[5]);
+                    if (items.Length >= 6)
+                    {
+                        firstPlay = Boolean.Parse(items[4]);
+                        playTime = int.Parse(items[5]);
+                    }
 
                 }
                 return new Settings(moneyC, sound, stateGrate, stateFacebookLike, firstPlay, playTime);

@@ -165,7 +165,7 @@ public class ScoreboardInitializer : MonoBehaviour
         for (int i = 0; i < Elements.Count; i++)
         {
             float s = Elements[i].score;
-            Elements[i].fillAmount = s / max;
+            Elements[i].fillAmount = max > 0 ? s / max : 0;
         }
 
         ResultTransform.parent.FindChild("Text 3").GetComponent<Text>().text = "Highscore : " + BiggestScore.score.ToString("0");

@@ -244,7 +244,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            IEnumerator routine = (IEnumerator)Find(methodName).Invoke(this, new object[] { value });
+            MethodInfo method = Find(methodName);
+            IEnumerator routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[] { value });
             return Host.Start(new Coroutine { Owner = this, Routine = routine, Name = methodName });
         }
 

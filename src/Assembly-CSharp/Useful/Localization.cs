@@ -19,7 +19,7 @@ public class Localization : MonoBehaviour
 			{
 				WordList key = (WordList)Enum.Parse(typeof (WordList), keyValue[0]);
 				string value = keyValue[1];
-				value = value.Replace("\\l", "\\n");
+				value = value.Replace("\\l", "\n");
 				WordList.Add(key, value);
 			}
 			catch 

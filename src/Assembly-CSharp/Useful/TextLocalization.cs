@@ -14,6 +14,11 @@ public class TextLocalization : MonoBehaviour
         GameManager.OnLanguageChange += GameManager_OnLanguageChange;
 	}
 
+    void OnDestroy()
+    {
+        GameManager.OnLanguageChange -= GameManager_OnLanguageChange;
+    }
+
     private void GameManager_OnLanguageChange(object sender, EventArgs e)
     {
         if (TargetText == null)

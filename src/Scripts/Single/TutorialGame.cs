@@ -61,7 +61,8 @@ public class TutorialGame : MonoBehaviour
         if (!CalledExitActive)
         {
             if (TutorialPhase == GameTutorialPhases.StartScreen ||
-                TutorialPhase == GameTutorialPhases.Interaction2)
+                TutorialPhase == GameTutorialPhases.Interaction2 ||
+                TutorialPhase == GameTutorialPhases.RedAreaWindow)
             {
                 if (TutorialPhase != GameTutorialPhases.RedAreaWindow)
                 {

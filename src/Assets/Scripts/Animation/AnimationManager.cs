@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 
 // Raises the game's animation events: one for each SubscriptionType but None; AnimationCallReceivers play their animation on them.
+// OnMoneyAdd is not raised here: ControlEngine.AddMoney registers its AddMoneyText's receiver and plays it itself.
 public class AnimationManager : MonoBehaviour
 {
     public static AnimationManager Instance;

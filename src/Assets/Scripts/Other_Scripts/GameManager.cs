@@ -77,7 +77,7 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         Debug.LogWarning(CurrentColorResource.Color + " is selected");
-        StartCoroutine(ColorChangeTimer());
+        StartCoroutine("ColorChangeTimer");
         ChangeLanguage(0);
 
         {//Settings Load
@@ -133,6 +133,7 @@ public class GameManager : MonoBehaviour
     IEnumerator ColorChangeTimer()
     {
         Debug.LogWarning("ColorChangeTimer is started!");
+        PendingColorChangeTimerCancelation = false;
 
         while (true)
         {
@@ -189,6 +190,7 @@ public class GameManager : MonoBehaviour
         StartCoroutine(LerpColor(ColorType.CircleConnectionLineColor, fadeDuration, currentTime));
 
         CurrentColorResource.Color = TargetColorResource.Color;
+        yield return new WaitForSeconds(fadeDuration);
         Fading = false;
         yield break;
     }
@@ -220,7 +222,7 @@ public class GameManager : MonoBehaviour
     {
         PendingLerpColorCancelation = true;
 
-        StopCoroutine(ColorChangeTimer());
+        StopCoroutine("ColorChangeTimer");
         yield return new WaitForEndOfFrame();
 
         Debug.LogWarning("ReturnToMenuColorChange");
@@ -245,7 +247,8 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        StartCoroutine(ColorChangeTimer());
+        StopCoroutine("ColorChangeTimer");
+        StartCoroutine("ColorChangeTimer");
 
         AdvertEnabler.Instance.Show();
     }
@@ -254,7 +257,7 @@ public class GameManager : MonoBehaviour
     {
         PendingLerpColorCancelation = true;
         PendingColorChangeTimerCancelation = true;
-        StopCoroutine(ColorChangeTimer());
+        StopCoroutine("ColorChangeTimer");
         yield return new WaitForEndOfFrame();
 
         ColorVariations random = ColorVariations.Blue;
@@ -278,7 +281,8 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(0.75f);
 
 
-        StartCoroutine(ColorChangeTimer());
+        StopCoroutine("ColorChangeTimer");
+        StartCoroutine("ColorChangeTimer");
     }
 
     void DisableUnusedObjects(Windows to, bool wait = true)
@@ -350,7 +354,7 @@ public class GameManager : MonoBehaviour
 
                     AnimationManager.Instance.MenuExit();
                     ControlEngine.Instance.LoadFirstCircles();
-                    StopCoroutine(ColorChangeTimer());
+                    StopCoroutine("ColorChangeTimer");
 
                     ScoreStepColorChangeVoid(true);
                 
@@ -627,8 +631,8 @@ public class GameManager : MonoBehaviour
     public void ScoreStepColorChangeVoid(bool onlySelected = true)
     {
         Debug.LogWarning("ScoreStepColorChange");
-        StopCoroutine(ScoreStepColorChange(true));
-        StartCoroutine(ScoreStepColorChange(onlySelected));
+        StopCoroutine("ScoreStepColorChange");
+        StartCoroutine("ScoreStepColorChange", onlySelected);
     }
 
     public void HelpRequest()
@@ -653,13 +657,13 @@ public class GameManager : MonoBehaviour
             string url = "https://www.facebook.com/dialog/feed?" +
             "app_id=" + "YOUR_FACEBOOK_APP_ID" + "&" +
             "display=" + "popup" + "&" +
-            "caption=" + link + "&" +
+            "caption=" + WWW.EscapeURL(link) + "&" +
             "picture=" + "http://i.imgur.com/sz1DEdA.png" + "&" +
-            "description=" + message + "&" +
+            "description=" + WWW.EscapeURL(message) + "&" +
             "link=" + "https%3A//www.facebook.com/CatchTheMomentGame" + "&" +
 
             "redirect_uri=" + "https://www.facebook.com/" + "&" +
-            "name=" + "Catch The Moment - The most addictive game";
+            "name=" + WWW.EscapeURL("Catch The Moment - The most addictive game");
 
             Application.OpenURL(url);
         }
