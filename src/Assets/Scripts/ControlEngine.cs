@@ -176,7 +176,7 @@ public class ControlEngine : MonoBehaviour
         if (WaitingForInput && GameManager.Instance.CurrentWindow == Windows.Game)
             ActiveContains = CheckPlayerForContains(CurrentCircle.characterTransform.localEulerAngles.z, CurrentCircle.circleTransform.GetChild(0).GetChild(2));
     }
-    void SubscriteSchemeToEvents()
+    void SubscribeSchemeToEvents()
     {
         OnFirstCircleSpawnRequest += CurrentScheme.OnFirstCircleSpawnRequest;
         OnCircleDone += CurrentScheme.OnCircleDone;
@@ -249,18 +249,18 @@ public class ControlEngine : MonoBehaviour
     public AudioClip DoneClip, BonusClip;
     public void AddMoney()
     {
-        GameObject t = Instantiate(AddMoneyTextResource);
-        t.transform.SetParent(GameObject.Find("Canvas").transform);
+        GameObject addMoneyText = Instantiate(AddMoneyTextResource);
+        addMoneyText.transform.SetParent(GameObject.Find("Canvas").transform);
 
         Vector3 pos = AddMoneyTextResource.transform.position;
         pos.z = 0;
-        t.transform.position = pos;
-        t.transform.localScale = Vector3.one;
+        addMoneyText.transform.position = pos;
+        addMoneyText.transform.localScale = Vector3.one;
 
-        t.GetComponent<AnimationCallReceiver>().Register();
-        t.GetComponent<AnimationCallReceiver>().PlayAnimation(null, null);
+        addMoneyText.GetComponent<AnimationCallReceiver>().Register();
+        addMoneyText.GetComponent<AnimationCallReceiver>().PlayAnimation(null, null);
 
-        GameObject.DestroyObject(t, 3);
+        GameObject.DestroyObject(addMoneyText, 3);
 
         MoneyText.SetAsLastSibling();
         ShopSystem.Instance.PlayerMoneyCount++;
@@ -278,19 +278,18 @@ public class ControlEngine : MonoBehaviour
             float angle0 = checkTransform.localEulerAngles.z;
             float fillAmount = checkTransform.GetChild(0).GetComponent<Image>().fillAmount;
             float angle1 = angle0 + 360 * fillAmount;
-            bool isMored360 = false;
+            bool isOver360 = false;
 
             if (angle1 > 360)
             {
                 angle1 -= 360;
-                isMored360 = true;
+                isOver360 = true;
             }
 
-            float playerTransformRotationZ = playerRotationZ;
             float[,] contains_range = new float[2, 2];
 
             contains_range[0, 0] = angle0;
-            if (isMored360)
+            if (isOver360)
                 contains_range[0, 1] = 360;
             else
                 contains_range[0, 1] = angle1;
@@ -298,10 +297,10 @@ public class ControlEngine : MonoBehaviour
             if (angle1 < angle0)
                 contains_range[1, 1] = angle1;
 
-            if (isMored360)
+            if (isOver360)
             {
-                if (playerTransformRotationZ >= contains_range[0, 0] && playerTransformRotationZ <= contains_range[0, 1] ||
-                    playerTransformRotationZ >= contains_range[1, 0] && playerTransformRotationZ <= contains_range[1, 1])
+                if (playerRotationZ >= contains_range[0, 0] && playerRotationZ <= contains_range[0, 1] ||
+                    playerRotationZ >= contains_range[1, 0] && playerRotationZ <= contains_range[1, 1])
                 {
                     return true;
                 }
@@ -312,7 +311,7 @@ public class ControlEngine : MonoBehaviour
             }
             else
             {
-                if (playerTransformRotationZ >= contains_range[0, 0] && playerTransformRotationZ <= contains_range[0, 1])
+                if (playerRotationZ >= contains_range[0, 0] && playerRotationZ <= contains_range[0, 1])
                 {
                     return true;
                 }
@@ -445,7 +444,7 @@ public class ControlEngine : MonoBehaviour
         if (schemeType == ControlScheme.Classic_scheme)
         {
             CurrentScheme = transform.FindChild("Classic_level").GetComponent<Classic_scheme>();
-            SubscriteSchemeToEvents();
+            SubscribeSchemeToEvents();
         }
     }
 }

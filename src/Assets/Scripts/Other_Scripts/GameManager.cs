@@ -195,12 +195,10 @@ public class GameManager : MonoBehaviour
         yield break;
     }
 
-    IEnumerator LerpColor(ColorType colorType,float FadeDuration, float currentTime)
+    IEnumerator LerpColor(ColorType colorType,float FadeDuration, float startTime)
     {
         Color StartColor = CurrentColorResource.GetColorByEnum(colorType);
         Color EndColor = TargetColorResource.GetColorByEnum(colorType);
-
-        float StartTime = currentTime;
 
         float t = 0f;
         while (t < 1)
@@ -212,7 +210,7 @@ public class GameManager : MonoBehaviour
 
             Color FinalColor = Color.Lerp(StartColor, EndColor, t);
             CurrentColorResource.SetColorByEnum(colorType, FinalColor);
-            t = (Time.time - StartTime) / FadeDuration;
+            t = (Time.time - startTime) / FadeDuration;
             yield return new WaitForEndOfFrame();
         }
         CurrentColorResource.SetColorByEnum(colorType, EndColor);
@@ -229,7 +227,6 @@ public class GameManager : MonoBehaviour
 
         AdvertEnabler.Instance.Hide();
 
-        ColorVariations memoryColorGamma = CurrentColorResource.Color;
         ColorResource memoryColorResource = new ColorResource(CurrentColorResource);
         TargetColorResource = ColorResource.GetColors(ColorVariations.Black);
 
@@ -239,7 +236,6 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        TargetColorResource = ColorResource.GetColors(memoryColorGamma);
         TargetColorResource = memoryColorResource;
         StartColorFade(0.5f);
 
@@ -312,12 +308,7 @@ public class GameManager : MonoBehaviour
     }
     IEnumerator disableUnused(Windows to)
     {
-        bool wait = true;
-          
-        if (wait == true)
-        {
-            yield return new WaitForSeconds(1.5f);
-        }
+        yield return new WaitForSeconds(1.5f);
 
         for (int i = 0; i < AllObjects.Length; i++)
         {
