@@ -50,10 +50,10 @@ public class CircleGeneratorStatic : MonoBehaviour {
 	
 
 	
-	static object SpawnSingleCircle(Vector3 position, int difficulty, GameObject SpawnBlock, bool direct = true, bool SpawnBonusArea = true, float bonusAreaFill = 0.02f) {
+	static object SpawnSingleCircle(Vector3 position, int difficulty, GameObject blockObject, bool direct = true, bool SpawnBonusArea = true, float bonusAreaFill = 0.02f) {
 		GameObject circleParent = new GameObject("Circle_root " + Random.Range(0, 1000));
 		circleParent.AddComponent<RectTransform>();
-		circleParent.transform.SetParent(SpawnBlock.transform, true);
+		circleParent.transform.SetParent(blockObject.transform, true);
 		circleParent.transform.localPosition = position;
 		circleParent.transform.localEulerAngles = Vector3.zero;
 		if(direct) circleParent.transform.localScale = Vector3.one;
@@ -94,7 +94,7 @@ public class CircleGeneratorStatic : MonoBehaviour {
 		greenAreaTr.localPosition = Vector3.zero;
 		greenAreaTr.localEulerAngles = new Vector3(0, 0, Random.Range(0f, 360f));
 		greenAreaTr.localScale = Vector3.one;
-		float fillAmount = (float)1;
+		float fillAmount = 1f;
 		for(int i=0; i<difficulty; i++) { fillAmount *= 0.9f; }
 		greenAreaTr.GetChild(0).GetComponent<Image>().fillAmount = fillAmount;
 
@@ -132,25 +132,25 @@ public class CircleGeneratorStatic : MonoBehaviour {
 		CharacterBodyTransform.localPosition = Vector3.zero;
 
 		if(direct) {
-			SpawnBlock spawnbl = SpawnBlock.GetComponent<SpawnBlock>();
-			spawnbl.TurnCount = 1;
-			spawnbl.Shapes = new Transform[] { circleParent.transform };
-			spawnbl.Characters = new Transform[] { characterTransform };
-			return spawnbl;
+			SpawnBlock block = blockObject.GetComponent<SpawnBlock>();
+			block.TurnCount = 1;
+			block.Shapes = new Transform[] { circleParent.transform };
+			block.Characters = new Transform[] { characterTransform };
+			return block;
 		} else {
 			return new GenPair(characterTransform, circleParent.transform);
 		}
 
 	}
 
-	static SpawnBlock SpawnThreeTurnCircles(Vector3 position, GameObject SpawnBlock) {
-		GenPair c1 = (GenPair)SpawnSingleCircle(position - new Vector3(130, 0, 0), 2, SpawnBlock, false), 
-				c2 = (GenPair)SpawnSingleCircle(position, 2, SpawnBlock, false),
-				c3 = (GenPair)SpawnSingleCircle(position + new Vector3(130, 0, 0), 2, SpawnBlock, false);
+	static SpawnBlock SpawnThreeTurnCircles(Vector3 position, GameObject blockObject) {
+		GenPair c1 = (GenPair)SpawnSingleCircle(position - new Vector3(130, 0, 0), 2, blockObject, false), 
+				c2 = (GenPair)SpawnSingleCircle(position, 2, blockObject, false),
+				c3 = (GenPair)SpawnSingleCircle(position + new Vector3(130, 0, 0), 2, blockObject, false);
 		Transform[] circles = new Transform[] { c1.circle, c2.circle, c3.circle };
 		Transform[] characters = new Transform[] {c1.character, c2.character, c3.character};
 
-		SpawnBlock block = SpawnBlock.GetComponent<SpawnBlock>();
+		SpawnBlock block = blockObject.GetComponent<SpawnBlock>();
 		block.TurnCount = 3;
 		block.Shapes = circles;
 		block.Characters = characters;

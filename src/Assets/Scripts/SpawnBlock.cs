@@ -86,7 +86,7 @@ public class SpawnBlock : MonoBehaviour
 	public void ResetActiveArea(int difficulty) {
 		if(Type == SpawnObjectType.SingleCircle) {
 			ActiveAreaTransform.localEulerAngles = new Vector3(0, 0, Random.Range(0f, 360f));
-			float fillAmount = (float)1;
+			float fillAmount = 1f;
 			for(int i=0; i<difficulty; i++) { fillAmount *= 0.9f; }
 			ActiveAreaImage.fillAmount = fillAmount;
 		}

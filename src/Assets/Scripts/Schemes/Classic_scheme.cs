@@ -59,7 +59,7 @@ public class Classic_scheme : SchemeBase
         TutorialEndPoint = TutorialStartPoint + duration;
 
         FingerMoveTransform.localPosition = new Vector3(13, -37);
-        Transform[] textObjs = (Transform[])Tutorial_texts.GetComponentsInChildren<Transform>(true);
+        Transform[] textObjs = Tutorial_texts.GetComponentsInChildren<Transform>(true);
 
         for(int i = 1;i<textObjs.Length;i++)
         {
@@ -134,10 +134,10 @@ public class Classic_scheme : SchemeBase
             if (Engine.CurrentCircle.CurrentTurn > Engine.CurrentCircle.TurnCount)
             {
                 //далее
-                List<AnimationCallReceiver> cf = Engine.CurrentCircle.characterTransform.GetComponentsInChildren<AnimationCallReceiver>(true).ToList();
-                for (int i = 0; i < cf.Count; i++)
+                List<AnimationCallReceiver> receivers = Engine.CurrentCircle.characterTransform.GetComponentsInChildren<AnimationCallReceiver>(true).ToList();
+                for (int i = 0; i < receivers.Count; i++)
                 {
-                    cf[i].PlayAnimation(null, null);
+                    receivers[i].PlayAnimation(null, null);
                 }
                 SpawnBlock spawnCircle = Engine.AllCircles.FirstOrDefault(x => x.PositionID == SpawnBlock.SBPosition.Zero);
                 if(spawnCircle != null)
@@ -185,10 +185,10 @@ public class Classic_scheme : SchemeBase
             }
             else
             {
-                AnimationCallReceiver[] cf = Engine.CurrentCircle.characterTransform.GetComponentsInChildren<AnimationCallReceiver>(true);
-                for (int i = 0; i < cf.Length; i++)
+                AnimationCallReceiver[] receivers = Engine.CurrentCircle.characterTransform.GetComponentsInChildren<AnimationCallReceiver>(true);
+                for (int i = 0; i < receivers.Length; i++)
                 {
-                    cf[i].PlayAnimation(this, new EventArgs());
+                    receivers[i].PlayAnimation(this, new EventArgs());
                 }
                 Engine.CurrentCircle.circleTransform = Engine.CurrentCircle.Shapes[Engine.CurrentCircle.CurrentTurn - 1];
                 Engine.CurrentCircle.characterTransform = Engine.CurrentCircle.Characters[Engine.CurrentCircle.CurrentTurn - 1];

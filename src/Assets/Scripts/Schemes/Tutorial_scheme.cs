@@ -14,7 +14,7 @@ public class Tutorial_scheme : SchemeBase
 
     private void Awake()
     {
-        ThisTransform = base.transform;
+        ThisTransform = transform;
 
         FingerAnimator = Finger.GetChild(0).GetChild(0).GetComponent<Animator>();
         FingerMoveTransform = Finger.GetChild(0);
@@ -71,10 +71,10 @@ public class Tutorial_scheme : SchemeBase
                     receivers[i].PlayAnimation(null, null);
                 }
 
-                SpawnBlock item1 = engine.AllCircles.FirstOrDefault(x => x.PositionID == SpawnBlock.SBPosition.Zero);
-                if (item1 != null)
+                SpawnBlock oldCircle = engine.AllCircles.FirstOrDefault(x => x.PositionID == SpawnBlock.SBPosition.Zero);
+                if (oldCircle != null)
                 {
-                    item1.PositionID = SpawnBlock.SBPosition.Destroy;
+                    oldCircle.PositionID = SpawnBlock.SBPosition.Destroy;
                 }
 
                 engine.CurrentCircle.PositionID = SpawnBlock.SBPosition.Zero;
