@@ -13,7 +13,7 @@ public class SafeSave : MonoBehaviour
     {
         string file = Application.persistentDataPath + "/svs.bin";
         int ScoreCount = 0;
-        List<SavedScore> arr = new List<SavedScore>(); ;
+        List<SavedScore> arr = new List<SavedScore>();
         if (File.Exists(file))
         {
             arr = LoadScore();
@@ -188,15 +188,15 @@ public class SafeSave : MonoBehaviour
             try
             {
                 var items = File.ReadAllLines(file);
-                var moneyC = int.Parse(items[0]);
+                var money = int.Parse(items[0]);
                 bool sound = Boolean.Parse(items[1]);
-                RateState stateGrate = RateState.Later;
+                RateState stateGPlayRate = RateState.Later;
                 RateState stateFacebookLike = RateState.Later;
                 bool firstPlay = true;
                 int playTime = 0;
                 if (items.Length >= 4)
                 {
-                    stateGrate = (RateState)Enum.Parse(typeof(RateState), items[2]);
+                    stateGPlayRate = (RateState)Enum.Parse(typeof(RateState), items[2]);
                     stateFacebookLike = (RateState)Enum.Parse(typeof(RateState), items[3]);
                     if (items.Length >= 6)
                     {
@@ -205,7 +205,7 @@ public class SafeSave : MonoBehaviour
                     }
 
                 }
-                return new Settings(moneyC, sound, stateGrate, stateFacebookLike, firstPlay, playTime);
+                return new Settings(money, sound, stateGPlayRate, stateFacebookLike, firstPlay, playTime);
             }
             catch
             {

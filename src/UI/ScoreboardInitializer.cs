@@ -52,22 +52,20 @@ public class ScoreboardInitializer : MonoBehaviour
 
     public ScoreboardElement AddElement(DateTime dateTime, int score)
     {
-        GameObject E = Instantiate(ElementResource) as GameObject;
-        RectTransform ET = (RectTransform)E.GetComponent<RectTransform>();
-        ET.SetParent(ResultTransform, true);
-        ET.localScale = Vector3.one;
-        ET.localEulerAngles = Vector3.zero;
+        GameObject element = Instantiate(ElementResource) as GameObject;
+        RectTransform elementTransform = element.GetComponent<RectTransform>();
+        elementTransform.SetParent(ResultTransform, true);
+        elementTransform.localScale = Vector3.one;
+        elementTransform.localEulerAngles = Vector3.zero;
 
-        ET.localPosition = new Vector3(0, lastElementHeight - StepHeight, 0);
+        elementTransform.localPosition = new Vector3(0, lastElementHeight - StepHeight, 0);
         lastElementHeight -= StepHeight;
 
-        Text Date = ET.FindChild("Date").GetComponent<Text>();
-        Image bar = ET.FindChild("Image").GetComponent<Image>();
-        Text tScore = ET.FindChild("Number").GetComponent<Text>();
+        Text Date = elementTransform.FindChild("Date").GetComponent<Text>();
+        Image bar = elementTransform.FindChild("Image").GetComponent<Image>();
+        Text tScore = elementTransform.FindChild("Number").GetComponent<Text>();
 
-        string t = dateTime.ToString("dd.MM.yy");
-
-        Date.text = t;
+        Date.text = dateTime.ToString("dd.MM.yy");
         bar.fillAmount = 1f;
         tScore.text = score.ToString();
 

@@ -81,13 +81,13 @@ public class ShopSystem : MonoBehaviour
 
 		GameManager.Instance.CharacterResource=Resources.Load("CharacterLines/Line_"+ShopItems.First(x=>x.Selected && x.Type==ItemType.Character).Name.ToLower()) as GameObject;
 
-		List<ShopItem> temp=ShopItems.FindAll(x=>x.Selected && x.Type==ItemType.Color);
+		List<ShopItem> selectedColors=ShopItems.FindAll(x=>x.Selected && x.Type==ItemType.Color);
 		List<ColorVariations> fadeColors=new List<ColorVariations>();
-		for(int i=0;i<temp.Count;i++)
+		for(int i=0;i<selectedColors.Count;i++)
 		{
 			try
 			{
-				fadeColors.Add((ColorVariations)System.Enum.Parse(typeof(ColorVariations),temp[i].ItemTransform.gameObject.name.Split('_')[2]));
+				fadeColors.Add((ColorVariations)System.Enum.Parse(typeof(ColorVariations),selectedColors[i].ItemTransform.gameObject.name.Split('_')[2]));
 			}
 			catch
 			{
